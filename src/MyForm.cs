@@ -117,6 +117,49 @@ namespace Sampling2Vars
 			base.Close();
 		}
 
+		private unsafe void buttonSample_Click(object sender, EventArgs e)
+		{
+			RNP2to191* rn = this.rn;
+			if (rn == null)
+			{
+				return;
+			}
+			int n;
+			if (!int.TryParse(this.textBox1.Text, out n) || n < 1)
+			{
+				MessageBox.Show("N must be a whole number of at least 1.");
+				return;
+			}
+			double r;
+			if (!double.TryParse(this.textBoxR.Text, out r) || !(r >= -1.0 && r <= 1.0))
+			{
+				MessageBox.Show("ρ must be a number from -1 to 1.");
+				return;
+			}
+			int top = this.textBoxR.Bottom + 3;
+			this.pictureBox1.SetBounds(0, top, base.ClientSize.Width, base.ClientSize.Height - top);
+			this.pw = this.pictureBox1.Width;
+			this.ph = this.pictureBox1.Height;
+			this.x0 = 10;
+			this.x1 = this.pw - 10;
+			this.y0 = this.ph - 10;
+			this.y1 = 10;
+			Bitmap bitmap = new Bitmap(this.pw, this.ph);
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				graphics.Clear(Color.White);
+				graphics.DrawRectangle(Pens.Black, this.x0, this.y1, this.x1 - this.x0, this.y0 - this.y1);
+				double s = Math.Sqrt(1.0 - this.sqr(r));
+				for (int i = 0; i < n; i++)
+				{
+					double x = NativeMethods.Normal(rn);
+					double y = r * x + s * NativeMethods.Normal(rn);
+					graphics.FillRectangle(Brushes.Blue, this.xpos0to100(50.0 + 10.0 * x) - 1, this.ypos0to100(50.0 + 10.0 * y) - 1, 3, 3);
+				}
+			}
+			this.pictureBox1.Image = bitmap;
+		}
+
 		private int xpos0to100(double x)
 		{
 			int num = this.x0;

@@ -1,0 +1,14 @@
+namespace Sampling2Vars
+{
+	using System;
+	using System.Windows.Forms;
+
+	internal static class Program
+	{
+		[STAThread]
+		private static void Main()
+		{
+			Application.Run(new MyForm());
+		}
+	}
+}
