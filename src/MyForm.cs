@@ -148,7 +148,7 @@ namespace Sampling2Vars
 			using (Graphics graphics = Graphics.FromImage(bitmap))
 			{
 				graphics.Clear(Color.White);
-				graphics.DrawRectangle(Pens.Black, this.x0, this.y1, this.x1 - this.x0, this.y0 - this.y1);
+				graphics.DrawRectangle(Pens.Black, this.xpos0to100(0.0), this.ypos0to100(100.0), this.xpos0to100(100.0) - this.xpos0to100(0.0), this.ypos0to100(0.0) - this.ypos0to100(100.0));
 				double s = Math.Sqrt(1.0 - this.sqr(r));
 				for (int i = 0; i < n; i++)
 				{
