@@ -209,8 +209,11 @@ namespace Sampling2Vars
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected override unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
+			// Frees the generator block that MyForm_Load allocated; rn is null once it is freed.
+			NativeMethods.delete((void*)this.rn);
+			this.rn = null;
 			if (disposing)
 			{
 				try

@@ -1,6 +1,7 @@
 namespace Sampling2Vars.Tests
 {
 	using System.Drawing;
+	using System.Reflection;
 	using System.Windows.Forms;
 	using Xunit;
 
@@ -41,7 +42,7 @@ namespace Sampling2Vars.Tests
 		}
 
 		[Fact]
-		public void CloseClosesTheForm()
+		public unsafe void CloseClosesTheFormAndFreesTheGenerator()
 		{
 			using (MyForm form = new MyForm())
 			{
@@ -50,6 +51,8 @@ namespace Sampling2Vars.Tests
 				form.Show();
 				((Button)form.Controls["buttonClose"]).PerformClick();
 				Assert.True(closed);
+				FieldInfo rn = typeof(MyForm).GetField("rn", BindingFlags.NonPublic | BindingFlags.Instance);
+				Assert.True(Pointer.Unbox(rn.GetValue(form)) == null);
 			}
 		}
 	}
