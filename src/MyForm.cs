@@ -31,10 +31,9 @@ namespace Sampling2Vars
 
 		private void ReleaseComponents()
 		{
-			System.ComponentModel.Container container = this.components;
-			if (container != null)
+			if (this.components != null)
 			{
-				((IDisposable)container).Dispose();
+				this.components.Dispose();
 			}
 		}
 
@@ -162,18 +161,16 @@ namespace Sampling2Vars
 
 		private int xpos0to100(double x)
 		{
-			int num = this.x0;
 			// Maps a 0..100 value linearly from x0 to x1, truncating toward zero. With x0 = 10 and
 			// x1 = 410, x = 50 gives 210.
-			return (int)(((double)this.x1 - (double)num) * x / 100.0 + (double)num);
+			return (int)((this.x1 - this.x0) * x / 100.0 + this.x0);
 		}
 
 		private int ypos0to100(double y)
 		{
-			int num = this.y0;
 			// The y axis runs from y0 at 0 to y1 at 100, so with y0 below y1 on screen a larger
 			// value draws higher. With y0 = 250 and y1 = 50, y = 25 gives 200.
-			return (int)((double)num - ((double)num - (double)this.y1) * y / 100.0);
+			return (int)(this.y0 - (this.y0 - this.y1) * y / 100.0);
 		}
 
 		private double sqr(double x)

@@ -39,7 +39,7 @@ internal static unsafe partial class NativeMethods
 		{
 			u += m1;
 		}
-		return (double)u / (double)(m1 + 1L);
+		return (double)u / (m1 + 1L);
 	}
 
 	// A standard normal by Marsaglia's polar method.
