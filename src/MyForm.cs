@@ -5,7 +5,6 @@ namespace Sampling2Vars
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.Runtime.ExceptionServices;
-	using System.Runtime.InteropServices;
 	using System.Windows.Forms;
 
 	public partial class MyForm : Form
@@ -199,17 +198,17 @@ namespace Sampling2Vars
 			{
 				// Frees the block only when InitializeGenerator throws, so a failed start does not
 				// leak. On success the block is owned through rn.
-				NativeMethods.delete((void*)ptr);
+				NativeMethods.delete(ptr);
 				throw;
 			}
 			this.rn = rn;
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected override unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		protected override unsafe void Dispose(bool disposing)
 		{
 			// Frees the generator block that MyForm_Load allocated; rn is null once it is freed.
-			NativeMethods.delete((void*)this.rn);
+			NativeMethods.delete(this.rn);
 			this.rn = null;
 			if (disposing)
 			{
