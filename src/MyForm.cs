@@ -353,15 +353,14 @@ namespace UninitializerSupport
 		[SecuritySafeCritical]
 		internal void AddHandler(EventHandler handler)
 		{
-			object obj = ModuleUninitializer.@lock;
-			bool flag = false;
+			bool lockTaken = false;
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
 				RuntimeHelpers.PrepareConstrainedRegions();
-				// The flag shows whether the lock was actually taken. The finally block exits only
+				// lockTaken shows whether the lock was actually taken. The finally block exits only
 				// in that case, so a failure inside Enter never releases a lock that is not held.
-				Monitor.Enter(obj, ref flag);
+				Monitor.Enter(ModuleUninitializer.@lock, ref lockTaken);
 				// Prepares the handler now, so calling it during unload does not need new work
 				// that could fail then.
 				RuntimeHelpers.PrepareDelegate(handler);
@@ -369,9 +368,9 @@ namespace UninitializerSupport
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(ModuleUninitializer.@lock);
 				}
 			}
 		}
@@ -396,37 +395,24 @@ namespace UninitializerSupport
 		[SecurityCritical]
 		private void SingletonDomainUnload(object source, EventArgs arguments)
 		{
-			object obj = ModuleUninitializer.@lock;
-			bool flag = false;
+			bool lockTaken = false;
 			RuntimeHelpers.PrepareConstrainedRegions();
 			try
 			{
 				RuntimeHelpers.PrepareConstrainedRegions();
-				Monitor.Enter(obj, ref flag);
-				IEnumerator enumerator = base.GetEnumerator();
-				try
+				Monitor.Enter(ModuleUninitializer.@lock, ref lockTaken);
+				// Stack enumeration is last in, first out, so handlers run in the reverse
+				// order of registration.
+				foreach (EventHandler handler in this)
 				{
-					// Stack enumeration is last in, first out, so handlers run in the reverse
-					// order of registration.
-					while (enumerator.MoveNext())
-					{
-						((EventHandler)enumerator.Current)(source, arguments);
-					}
-				}
-				finally
-				{
-					IDisposable disposable = enumerator as IDisposable;
-					if (disposable != null)
-					{
-						disposable.Dispose();
-					}
+					handler(source, arguments);
 				}
 			}
 			finally
 			{
-				if (flag)
+				if (lockTaken)
 				{
-					Monitor.Exit(obj);
+					Monitor.Exit(ModuleUninitializer.@lock);
 				}
 			}
 		}
